@@ -4,11 +4,11 @@ using System.Windows;
 
 namespace TreeViewSelectedItemBinding
 {
-    public partial class App : Application
-    {
-        public void InitializeComponent()
-        {
-            Application.LoadComponent(this, new Uri("/TreeViewSelectedItemBinding;component/App.xaml", UriKind.Relative));
-        }
-    }
+	public partial class App : Application
+	{
+		public void InitializeComponent()
+		{
+			Application.LoadComponent(this, new Uri("/TreeViewSelectedItemBinding;component/App.xaml", UriKind.Relative));
+		}
+	}
 }

@@ -5,14 +5,14 @@ using System.Windows.Controls;
 
 namespace TreeViewSelectedItemBinding
 {
-    public partial class MainPage : UserControl
-    {
-        internal StackPanel LayoutRoot;
+	public partial class MainPage : UserControl
+	{
+		internal StackPanel LayoutRoot;
 
-        public void InitializeComponent()
-        {
-            Application.LoadComponent(this, new Uri("/TreeViewSelectedItemBinding;component/MainPage.xaml", UriKind.Relative));
-            this.LayoutRoot = (StackPanel)this.FindName("LayoutRoot");
-        }
-    }
+		public void InitializeComponent()
+		{
+			Application.LoadComponent(this, new Uri("/TreeViewSelectedItemBinding;component/MainPage.xaml", UriKind.Relative));
+			this.LayoutRoot = (StackPanel)this.FindName("LayoutRoot");
+		}
+	}
 }

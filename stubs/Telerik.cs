@@ -6,57 +6,55 @@ using System.Windows.Controls;
 
 namespace Telerik.Windows.Controls
 {
-    public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
+	public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
 
-    public class SelectionChangedEventArgs : EventArgs
-    {
-    }
+	public class SelectionChangedEventArgs : EventArgs
+	{
+	}
 
-    public class RadTreeView : ItemsControl
-    {
-        private RadTreeViewItem _selectedContainer;
+	public class RadTreeView : ItemsControl
+	{
+		private RadTreeViewItem _selectedContainer;
 
-        public event SelectionChangedEventHandler SelectionChanged;
+		public event SelectionChangedEventHandler SelectionChanged;
 
-        public object SelectedItem
-        {
-            get { return this._selectedContainer == null ? null : this._selectedContainer.DataContext; }
-        }
+		public object SelectedItem
+		{
+			get { return this._selectedContainer == null ? null : this._selectedContainer.DataContext; }
+		}
 
-        protected internal override FrameworkElement GetContainerForItemOverride()
-        {
-            return new RadTreeViewItem();
-        }
+		protected internal override FrameworkElement GetContainerForItemOverride()
+		{
+			return new RadTreeViewItem();
+		}
 
-        internal void Select(RadTreeViewItem container)
-        {
-            RadTreeViewItem previous = this._selectedContainer;
-            this._selectedContainer = container;
-            if (previous != null)
-                previous.IsSelected = false;
-            if (this.SelectionChanged != null)
-                this.SelectionChanged(this, new SelectionChangedEventArgs());
-        }
-    }
+		internal void Select(RadTreeViewItem container)
+		{
+			RadTreeViewItem previous = this._selectedContainer;
+			this._selectedContainer = container;
+			if (previous != null)
+				previous.IsSelected = false;
+			if (this.SelectionChanged != null)
+				this.SelectionChanged(this, new SelectionChangedEventArgs());
+		}
+	}
 
-    public class RadTreeViewItem : FrameworkElement
-    {
-        private bool _isSelected;
+	public class RadTreeViewItem : FrameworkElement
+	{
+		private bool _isSelected;
 
-        /// <summary>
-        /// Setting it true makes this container's item the tree view's SelectedItem.
-        /// </summary>
-        public bool IsSelected
-        {
-            get { return this._isSelected; }
-            set
-            {
-                if (this._isSelected == value)
-                    return;
-                this._isSelected = value;
-                if (value)
-                    ((RadTreeView)this.Parent).Select(this);
-            }
-        }
-    }
+		// Setting it true makes this container's item the tree view's SelectedItem.
+		public bool IsSelected
+		{
+			get { return this._isSelected; }
+			set
+			{
+				if (this._isSelected == value)
+					return;
+				this._isSelected = value;
+				if (value)
+					((RadTreeView)this.Parent).Select(this);
+			}
+		}
+	}
 }
