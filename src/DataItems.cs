@@ -62,17 +62,17 @@ namespace TreeViewSelectedItemBinding
                         {
                             if ((bool)e.NewValue)
                             {
-                                // When ItemsSource is already set, the tree view only gets its
-                                // container selected once and is neither subscribed to
-                                // SelectionChanged nor added to the shared list.
-                                SetBinding(selector, selector.ItemsSource as IObservableCollectionEx);
+                                // When ItemsSource is already set, the tree view only gets the
+                                // container of the collection's selected object selected once and
+                                // is neither subscribed to SelectionChanged nor added to the shared list.
+                                SetBinding(selector, (selector.ItemsSource as IObservableCollectionEx)?.SelectedObject);
                             }
                         }
                         else
                         {
                             // Only tree views with no ItemsSource yet are subscribed and tracked;
-                            // turning the option off removes the view from the list but leaves its
-                            // handler attached.
+                            // turning the option off removes the view from the list and detaches its
+                            // handler.
                             if ((bool)e.NewValue)
                             {
                                 selector.SelectionChanged += new Telerik.Windows.Controls.SelectionChangedEventHandler(control_SelectionChanged);
@@ -83,6 +83,7 @@ namespace TreeViewSelectedItemBinding
                                 if (_selectors.Contains(selector))
                                 {
                                     _selectors.Remove(selector);
+                                    selector.SelectionChanged -= new Telerik.Windows.Controls.SelectionChangedEventHandler(control_SelectionChanged);
                                 }
                             }
                         }

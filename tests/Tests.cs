@@ -71,4 +71,59 @@ public class Tests
 		Assert.StartsWith("throw new Error(\"Unhandled Error in Silverlight Application a 'b' c\\\\d\\ne", script);
 		Assert.EndsWith("\");", script);
 	}
+
+	[Fact]
+	public void ViewsTurnedOnLateOrTurnedOffNeitherFollowNorDrive()
+	{
+		RadTreeView[] trees = Start();
+		DataItems items = (DataItems)trees[0].ItemsSource;
+		Select(trees[0], items[2]);
+		RadTreeView late = new RadTreeView { ItemsSource = items };
+		SelectorExtension.SetIsSynchronizedWithCurrentItem(late, true);
+		RadTreeView off = new RadTreeView();
+		SelectorExtension.SetIsSynchronizedWithCurrentItem(off, true);
+		SelectorExtension.SetIsSynchronizedWithCurrentItem(off, false);
+		off.ItemsSource = items;
+		Assert.Same(items[2], late.SelectedItem);
+		Select(trees[0], items[4]);
+		Assert.Same(items[2], late.SelectedItem);
+		Assert.Null(off.SelectedItem);
+		Select(late, items[5]);
+		Select(off, items[6]);
+		Assert.Same(items[4], items.SelectedItem);
+		Assert.Same(items[4], trees[1].SelectedItem);
+	}
+
+	[Fact]
+	public void ViewsOfAnotherCollectionKeepTheirOwnSelection()
+	{
+		RadTreeView[] trees = Start();
+		DataItems items = (DataItems)trees[0].ItemsSource;
+		DataItems other = new DataItems();
+		foreach (DataItem item in items)
+			other.Add(item);
+		RadTreeView view = new RadTreeView();
+		SelectorExtension.SetIsSynchronizedWithCurrentItem(view, true);
+		view.ItemsSource = other;
+		Select(trees[0], items[1]);
+		Assert.Null(view.SelectedItem);
+		Select(view, items[8]);
+		Assert.Same(items[1], trees[1].SelectedItem);
+	}
+
+	[Fact]
+	public void SelectedObjectAndSelectedItemShareOneValueAndRaiseOncePerChange()
+	{
+		DataItems items = new MainViewModel().Items;
+		List<string> raised = new List<string>();
+		((INotifyPropertyChanged)items).PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
+		items.SelectedObject = items[0];
+		items.SelectedObject = items[0];
+		Assert.Same(items[0], items.SelectedItem);
+		items.SelectedItem = items[1];
+		items.SelectedItem = items[1];
+		Assert.Same(items[1], items.SelectedObject);
+		Assert.Equal(new[] { "SelectedItem", "SelectedItem" }, raised);
+		Assert.Throws<InvalidCastException>(() => items.SelectedObject = "not a DataItem");
+	}
 }
