@@ -104,10 +104,10 @@ namespace TreeViewSelectedItemBinding
 
             // ContainerFromItem returns null when the item has no generated container, for example
             // when it is not a top-level item or is not realized yet; then nothing is selected.
-            var item = control.ItemContainerGenerator.ContainerFromItem(source);
-            if (item != null)
+            var container = control.ItemContainerGenerator.ContainerFromItem(source);
+            if (container != null)
             {
-                (control.ItemContainerGenerator.ContainerFromItem(source) as Telerik.Windows.Controls.RadTreeViewItem).IsSelected = true;
+                (container as Telerik.Windows.Controls.RadTreeViewItem).IsSelected = true;
             }
         }
         private static void control_SelectionChanged(object sender, Telerik.Windows.Controls.SelectionChangedEventArgs e)
@@ -126,7 +126,6 @@ namespace TreeViewSelectedItemBinding
                 // tree view bound to the same collection is matched against.
                 listCollection.SelectedObject = control.SelectedItem;
 
-                List<Telerik.Windows.Controls.RadTreeView> _treeViewsToCompare = new List<Telerik.Windows.Controls.RadTreeView>();
                 // find all treeViews, slected in the same source
                 if (_selectors.Count > 0)
                 {
