@@ -65,7 +65,7 @@ namespace TreeViewSelectedItemBinding
                                 // When ItemsSource is already set, the tree view only gets the
                                 // container of the collection's selected object selected once and
                                 // is neither subscribed to SelectionChanged nor added to the shared list.
-                                SetBinding(selector, (selector.ItemsSource as IObservableCollectionEx)?.SelectedObject);
+                                SelectItem(selector, (selector.ItemsSource as IObservableCollectionEx)?.SelectedObject);
                             }
                         }
                         else
@@ -99,12 +99,12 @@ namespace TreeViewSelectedItemBinding
             obj.SetValue(IsSynchronizedWithCurrentItemProperty, value);
         }
 
-        private static void SetBinding(Telerik.Windows.Controls.RadTreeView control, object source)
+        private static void SelectItem(Telerik.Windows.Controls.RadTreeView control, object item)
         {
 
             // ContainerFromItem returns null when the item has no generated container, for example
             // when it is not a top-level item or is not realized yet; then nothing is selected.
-            var container = control.ItemContainerGenerator.ContainerFromItem(source);
+            var container = control.ItemContainerGenerator.ContainerFromItem(item);
             if (container != null)
             {
                 (container as Telerik.Windows.Controls.RadTreeViewItem).IsSelected = true;
@@ -135,13 +135,13 @@ namespace TreeViewSelectedItemBinding
                         // views over other collections keep their own selection.
                         if (tv.ItemsSource == listCollection)
                         {                       
-                            SetBinding(tv, listCollection.SelectedObject);
+                            SelectItem(tv, listCollection.SelectedObject);
                         }
                     }
                 }
                 else 
                 {
-                    SetBinding(control, listCollection.SelectedObject);
+                    SelectItem(control, listCollection.SelectedObject);
                 }
             }
             _lock = false;
