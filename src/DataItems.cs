@@ -194,7 +194,7 @@ namespace TreeViewSelectedItemBinding
             }
         }
         #endregion
-        #region Properties
+        #region Fields
         private T  _selectedItem = default(T);
         #endregion
     }
